@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UnityScript.Lang;
 
 /// <summary>
 /// Samples the playing spectrum each frame and, every 0.075 s, folds bins into stacked levels that
