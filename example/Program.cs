@@ -1,7 +1,8 @@
-// Does the engine's part: builds the scene, feeds it sound and runs its frames.
+// Does the engine's part: builds the scene, feeds it sound or clicks and runs its frames.
 using System;
 using System.Globalization;
 using System.Linq;
+using Elnonia.CamCap;
 using UnityEngine;
 
 public static class Scene
@@ -22,8 +23,32 @@ public static class Scene
 		return analyzer;
 	}
 
+	/// <summary>
+	/// Builds the camera screens, their controller set as a scene's inspector would.
+	/// </summary>
+	public static CameraCaptureOnGUIDemo Camera()
+	{
+		GameObject gameObject = new GameObject("CameraCapture");
+		CameraCaptureOnGUIDemo demo = gameObject.AddComponent<CameraCaptureOnGUIDemo>();
+		demo.controller = gameObject.AddComponent<CameraCaptureController>();
+		demo.showMemoryDiag = true;
+		return demo;
+	}
+
 	static int Main(string[] args)
 	{
+		if (args.Length > 0 && args[0] == "camera")
+		{
+			Camera();
+			string[] clicks = args.Skip(1).Append(null).Prepend(null).ToArray();
+			for (int frame = 0; frame < clicks.Length; frame++)
+			{
+				Console.WriteLine($"frame {frame}" + (clicks[frame] == null ? "" : $", click {clicks[frame]}"));
+				PlayerLoop.Frame(1 / 60f, clicks[frame]);
+			}
+			Console.WriteLine("documents: " + Application.persistentDataPath);
+			return 0;
+		}
 		float[] hz = args.Skip(1).Select(arg => float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : float.NaN).ToArray();
 		if (args.Length > 1 && args[0] == "spectrum" && !hz.Any(float.IsNaN))
 		{
@@ -40,7 +65,7 @@ public static class Scene
 			}
 			return 0;
 		}
-		Console.Error.WriteLine("usage: spectrum HZ [HZ ...]");
+		Console.Error.WriteLine("usage: spectrum HZ [HZ ...] | camera [LABEL ...]");
 		return 2;
 	}
 }

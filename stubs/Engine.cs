@@ -1,7 +1,9 @@
-// Stands in for the engine: objects, components, the frame loop, time and the log. The engine
-// cannot run here; this keeps just what the scripts call, and PlayerLoop.Frame is the host's frame.
+// Stands in for the engine: objects, components, the frame loop, time, the log, the screen, the
+// app's folder and prefs, and scenes. The engine cannot run here; this keeps just what the scripts
+// call, and PlayerLoop.Frame is the host's frame.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -90,8 +92,12 @@ namespace UnityEngine
 		internal static readonly List<Invoke> invokes = new List<Invoke>();
 		static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 
-		public static void Frame(float deltaTime)
+		/// <summary>
+		/// click is the text of the button that this frame's click lands on.
+		/// </summary>
+		public static void Frame(float deltaTime, string click = null)
 		{
+			GUI.click = click;
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
 			List<MonoBehaviour> fresh = Behaviours().Where(started.Add).ToList();
@@ -141,6 +147,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
+		public static void LogError(object message) => Console.Error.WriteLine(message);
 	}
 
 	public struct Vector3
@@ -158,5 +165,118 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
+	}
+
+	public struct Vector2
+	{
+		public static readonly Vector2 zero = new Vector2(0, 0);
+		public float x, y;
+
+		public Vector2(float x, float y)
+		{
+			this.x = x;
+			this.y = y;
+		}
+	}
+
+	public struct Color
+	{
+		public float r, g, b, a;
+
+		public Color(float r, float g, float b, float a)
+		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
+		}
+	}
+
+	public struct Rect
+	{
+		public float x, y, width, height;
+
+		public Rect(float x, float y, float width, float height)
+		{
+			this.x = x;
+			this.y = y;
+			this.width = width;
+			this.height = height;
+		}
+	}
+
+	/// <summary>
+	/// A phone held upright.
+	/// </summary>
+	public static class Screen
+	{
+		public static int width => 1080;
+		public static int height => 1920;
+	}
+
+	public enum RuntimePlatform
+	{
+		Android,
+		IPhonePlayer,
+		LinuxPlayer
+	}
+
+	public static class Application
+	{
+		public static bool isEditor = false;
+		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+		static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CameraCaptureDemo");
+
+		public static string persistentDataPath
+		{
+			get => Directory.CreateDirectory(dataPath).FullName;
+			set => dataPath = value;
+		}
+	}
+
+	/// <summary>
+	/// Kept in a file in persistentDataPath, so that they last from one run to the next.
+	/// </summary>
+	public static class PlayerPrefs
+	{
+		static string path => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+
+		static Dictionary<string, string> Load()
+		{
+			return File.Exists(path) ? File.ReadAllLines(path).Select(line => line.Split('\t', 2)).ToDictionary(pair => pair[0], pair => pair[1]) : new Dictionary<string, string>();
+		}
+
+		public static string GetString(string key, string defaultValue)
+		{
+			return Load().TryGetValue(key, out string value) ? value : defaultValue;
+		}
+
+		public static void SetString(string key, string value)
+		{
+			Dictionary<string, string> prefs = Load();
+			prefs[key] = value;
+			File.WriteAllLines(path, prefs.Select(pair => pair.Key + "\t" + pair.Value));
+		}
+	}
+
+	public static class Resources
+	{
+		public static Object[] FindObjectsOfTypeAll(Type type) => Object.alive.Where(type.IsInstanceOfType).ToArray();
+	}
+}
+
+namespace UnityEngine.SceneManagement
+{
+	/// <summary>
+	/// The scenes are not written: loading one prints its name and, as a change of scene does,
+	/// destroys every object alive.
+	/// </summary>
+	public static class SceneManager
+	{
+		public static void LoadScene(string sceneName)
+		{
+			Console.WriteLine("LoadScene " + sceneName);
+			Object.alive.ToList().ForEach(Object.Destroy);
+		}
 	}
 }
