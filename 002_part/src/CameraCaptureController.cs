@@ -172,8 +172,9 @@ namespace Elnonia.CamCap
 			max = int.MinValue ;
 			foreach ( string value in SupportedValues("exposure-compensation") )
 			{
-				min = Math.Min(min, int.Parse(value));
-				max = Math.Max(max, int.Parse(value));
+				int compensation = int.Parse(value);
+				min = Math.Min(min, compensation);
+				max = Math.Max(max, compensation);
 			}
 		}
 
