@@ -21,6 +21,6 @@ public class SpectrumTests
 		Assert.True(analyzer.l4 < 0.01f, $"l4 {analyzer.l4}");
 		Assert.True(analyzer.l5 > 0.3f, $"l5 {analyzer.l5}");
 		Assert.True(analyzer.hex[2].transform.localScale.x < 1);
-		Assert.True(analyzer.hex[3].transform.localScale.y > 1.05f);
+		Assert.True(analyzer.hex[3].transform.localScale.y > 2, $"l5 ring {analyzer.hex[3].transform.localScale.y}");
 	}
 }

@@ -19,16 +19,16 @@ public class SpectrumAnalyzerSmoothed2 : MonoBehaviour {
 		for (int i = 0; i < hex.Length; i++) {
 			string name = hex[i].name;
 			if (name == "Rotater") {
-				// The Lerp starts from this object's scale, not the ring's, and uses deltaTime as
-				// its fraction. Each ring's target adds the previous ring's sum, so outer rings
-				// grow with all lower bands.
-				hex[0].transform.localScale = new Vector3(Mathf.Lerp(transform.localScale.x, l1 * amplify, ratio), Mathf.Lerp(transform.localScale.y, l1 * amplify, ratio), Mathf.Lerp(transform.localScale.z, l1 * amplify, ratio));
+				// The Lerp starts from the ring's own scale and uses deltaTime as its fraction, so
+				// the ring eases toward its target over frames. Each ring's target adds the previous
+				// ring's sum, so outer rings grow with all lower bands.
+				hex[i].transform.localScale = new Vector3(Mathf.Lerp(hex[i].transform.localScale.x, l1 * amplify, ratio), Mathf.Lerp(hex[i].transform.localScale.y, l1 * amplify, ratio), Mathf.Lerp(hex[i].transform.localScale.z, l1 * amplify, ratio));
 			} else if (name == "l3") {
-				hex[1].transform.localScale = new Vector3(Mathf.Lerp(transform.localScale.x, (l1 + l3) * amplify, ratio), Mathf.Lerp(transform.localScale.y, (l1 + l3) * amplify, ratio), Mathf.Lerp(transform.localScale.z, (l1 + l3) * amplify, ratio));
+				hex[i].transform.localScale = new Vector3(Mathf.Lerp(hex[i].transform.localScale.x, (l1 + l3) * amplify, ratio), Mathf.Lerp(hex[i].transform.localScale.y, (l1 + l3) * amplify, ratio), Mathf.Lerp(hex[i].transform.localScale.z, (l1 + l3) * amplify, ratio));
 			} else if (name == "l4") {
-				hex[2].transform.localScale = new Vector3(Mathf.Lerp(transform.localScale.x, (l1 + l3 + l4) * amplify, ratio), Mathf.Lerp(transform.localScale.y, (l1 + l3 + l4) * amplify, ratio), Mathf.Lerp(transform.localScale.z, (l1 + l3 + l4) * amplify, ratio));
+				hex[i].transform.localScale = new Vector3(Mathf.Lerp(hex[i].transform.localScale.x, (l1 + l3 + l4) * amplify, ratio), Mathf.Lerp(hex[i].transform.localScale.y, (l1 + l3 + l4) * amplify, ratio), Mathf.Lerp(hex[i].transform.localScale.z, (l1 + l3 + l4) * amplify, ratio));
 			} else if (name == "l5") {
-				hex[3].transform.localScale = new Vector3(Mathf.Lerp(transform.localScale.x, (l1 + l3 + l4 + l5) * amplify, ratio), Mathf.Lerp(transform.localScale.y, (l1 + l3 + l4 + l5) * amplify, ratio), Mathf.Lerp(transform.localScale.z, (l1 + l3 + l4 + l5) * amplify, ratio));
+				hex[i].transform.localScale = new Vector3(Mathf.Lerp(hex[i].transform.localScale.x, (l1 + l3 + l4 + l5) * amplify, ratio), Mathf.Lerp(hex[i].transform.localScale.y, (l1 + l3 + l4 + l5) * amplify, ratio), Mathf.Lerp(hex[i].transform.localScale.z, (l1 + l3 + l4 + l5) * amplify, ratio));
 			}
 		}
 	}
