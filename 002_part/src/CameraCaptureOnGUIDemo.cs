@@ -59,7 +59,7 @@ public class CameraCaptureOnGUIDemo : MonoBehaviour
 			if ( topbarStyle == null )
 			{
 				topbarStyle = new GUIStyle();
-				topbarStyle = GUI.skin.label ;
+				topbarStyle = new GUIStyle(GUI.skin.label) ;
 				topbarStyle.richText = true;
 				topbarStyle.fontStyle = FontStyle.Bold ;
 				topbarStyle.alignment = TextAnchor.MiddleCenter ;
@@ -721,21 +721,6 @@ public class CameraCaptureOnGUIDemo : MonoBehaviour
 			v += marginSz * 3 ;
 
 
-			float virtualHeight = 0;
-			foreach ( CameraProperty camprop in controller.CameraProperties )
-			{
-				virtualHeight += propHeight + marginSz/2.0f ;
-			}
-			virtualHeight += propHeight + marginSz/2.0f ;
-			
-			float scrollAreaHeight = Screen.height - marginSz*2 - (Screen.height-clickableWindow.y) ;
-			
-			Rect scrollArea = new Rect(0, 0, Screen.width, virtualHeight);
-			
-			propertiesScrollPos =
-				GUI.BeginScrollView(new Rect(0, marginSz*2, Screen.width, scrollAreaHeight),
-				                    propertiesScrollPos, scrollArea);
-
 			List<string> debugLines = new List<string>();
 
 			debugLines.Add("NumTex : "+ResourceChecker.ActiveTextures.Count);
@@ -763,6 +748,21 @@ public class CameraCaptureOnGUIDemo : MonoBehaviour
 				}
 			}
 			debugLines.Add("NumSmall="+numsm);
+
+			float virtualHeight = 0;
+			foreach ( var str in debugLines )
+			{
+				virtualHeight += propHeight + marginSz/2.0f ;
+			}
+			virtualHeight += propHeight + marginSz/2.0f ;
+			
+			float scrollAreaHeight = Screen.height - marginSz*2 - (Screen.height-clickableWindow.y) ;
+			
+			Rect scrollArea = new Rect(0, 0, Screen.width, virtualHeight);
+			
+			propertiesScrollPos =
+				GUI.BeginScrollView(new Rect(0, marginSz*2, Screen.width, scrollAreaHeight),
+				                    propertiesScrollPos, scrollArea);
 
 
 			foreach ( var str in debugLines )
