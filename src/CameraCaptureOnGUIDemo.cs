@@ -58,7 +58,6 @@ public class CameraCaptureOnGUIDemo : MonoBehaviour
 		{
 			if ( topbarStyle == null )
 			{
-				topbarStyle = new GUIStyle();
 				topbarStyle = new GUIStyle(GUI.skin.label) ;
 				topbarStyle.richText = true;
 				topbarStyle.fontStyle = FontStyle.Bold ;
