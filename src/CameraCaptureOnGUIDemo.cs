@@ -65,8 +65,8 @@ public class CameraCaptureOnGUIDemo : MonoBehaviour
 				Texture2D bgTex = new Texture2D(2, 2);
 				bgTex.name = "Black" ;
 
-				Color ccc = new Color(0f,0f,0f,0.25f);
-				bgTex.SetPixels(new Color[] { ccc, ccc, ccc, ccc });
+				Color bgColor = new Color(0f,0f,0f,0.25f);
+				bgTex.SetPixels(new Color[] { bgColor, bgColor, bgColor, bgColor });
 
 				bgTex.Apply();
 				topbarStyle.normal.background = bgTex ;
@@ -95,8 +95,8 @@ public class CameraCaptureOnGUIDemo : MonoBehaviour
 				_labelStyle.fontStyle = FontStyle.Bold ;
 				_labelStyle.alignment = TextAnchor.LowerLeft ;
 				Texture2D bgTex = new Texture2D(2, 2);
-				Color ccc = new Color(0f,0f,0f,0.25f);
-				bgTex.SetPixels(new Color[] { ccc, ccc, ccc, ccc });
+				Color bgColor = new Color(0f,0f,0f,0.25f);
+				bgTex.SetPixels(new Color[] { bgColor, bgColor, bgColor, bgColor });
 				bgTex.Apply();
 				_labelStyle.normal.background = bgTex ;
 				_labelStyle.fontSize =  15 ;
@@ -625,14 +625,14 @@ public class CameraCaptureOnGUIDemo : MonoBehaviour
 			btnX -= isobtnwidth/2.0f ;
 			float btnY = 0 ;
 			btnY += marginSz * 3 ;
-			foreach( int iso in values )
+			foreach( int exposure in values )
 			{
 				Rect sisbtn = new Rect(btnX, btnY, isobtnwidth, isobtnheight);
 				btnY += isobtnheight ;
-				if ( GUI.Button(sisbtn, ""+iso, buttonStyle))
+				if ( GUI.Button(sisbtn, ""+exposure, buttonStyle))
 				{
-					Debug.Log("DEMO: Setting exposure compensation to  :"+iso);
-					controller.SetExposureCompensation(iso);
+					Debug.Log("DEMO: Setting exposure compensation to  :"+exposure);
+					controller.SetExposureCompensation(exposure);
 					// On iOS, with ISO still on auto, it is switched to a fixed value so the
 					// compensation is applied.
 					if ( Application.platform == RuntimePlatform.IPhonePlayer && controller.LastISOValueSet == "auto")
@@ -803,7 +803,7 @@ public class CameraCaptureOnGUIDemo : MonoBehaviour
 			// 1080, the buttons are 270 wide with a gap of 54: Restart starts at x 405, Album at
 			// 729 and Documents at 81.
 			Rect restartBtn = new Rect(Screen.width/2.0f - finButtonHeight , Screen.height - finButtonWidth - finsz, finButtonWidth, finButtonWidth);
-			Rect savetPhotoContinue = new Rect(Screen.width/2.0f - finButtonHeight + finButtonWidth + finsz, Screen.height - finButtonWidth - finsz, finButtonWidth, finButtonWidth);
+			Rect savePhotoContinue = new Rect(Screen.width/2.0f - finButtonHeight + finButtonWidth + finsz, Screen.height - finButtonWidth - finsz, finButtonWidth, finButtonWidth);
 			Rect saveDocContinue = new Rect(Screen.width/2.0f - finButtonHeight - finButtonWidth - finsz, Screen.height - finButtonWidth - finsz, finButtonWidth, finButtonWidth);
 
 			if ( GUI.Button(restartBtn, "Restart", buttonStyle) )
@@ -811,7 +811,7 @@ public class CameraCaptureOnGUIDemo : MonoBehaviour
 				state = State.Begin ;
 			}
 
-			if ( GUI.Button(savetPhotoContinue, "Save to Album\n&\nRestart", buttonStyle) )
+			if ( GUI.Button(savePhotoContinue, "Save to Album\n&\nRestart", buttonStyle) )
 			{
 				// Saving to the album does not update prevSavedName, so only a save to documents
 				// changes the thumbnail shown on the Begin screen.
