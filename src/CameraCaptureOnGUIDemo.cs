@@ -797,14 +797,13 @@ public class CameraCaptureOnGUIDemo : MonoBehaviour
 
 			float finButtonWidth = Screen.width / 4 ;
 			float finButtonHeight = finButtonWidth / 2.0f ;
-			float finsz = Screen.width * 0.05f ;
 
 			// finButtonHeight is half of finButtonWidth, so Restart is centred. For a width of
 			// 1080, the buttons are 270 wide with a gap of 54: Restart starts at x 405, Album at
 			// 729 and Documents at 81.
-			Rect restartBtn = new Rect(Screen.width/2.0f - finButtonHeight , Screen.height - finButtonWidth - finsz, finButtonWidth, finButtonWidth);
-			Rect savePhotoContinue = new Rect(Screen.width/2.0f - finButtonHeight + finButtonWidth + finsz, Screen.height - finButtonWidth - finsz, finButtonWidth, finButtonWidth);
-			Rect saveDocContinue = new Rect(Screen.width/2.0f - finButtonHeight - finButtonWidth - finsz, Screen.height - finButtonWidth - finsz, finButtonWidth, finButtonWidth);
+			Rect restartBtn = new Rect(Screen.width/2.0f - finButtonHeight , Screen.height - finButtonWidth - marginSz, finButtonWidth, finButtonWidth);
+			Rect savePhotoContinue = new Rect(Screen.width/2.0f - finButtonHeight + finButtonWidth + marginSz, Screen.height - finButtonWidth - marginSz, finButtonWidth, finButtonWidth);
+			Rect saveDocContinue = new Rect(Screen.width/2.0f - finButtonHeight - finButtonWidth - marginSz, Screen.height - finButtonWidth - marginSz, finButtonWidth, finButtonWidth);
 
 			if ( GUI.Button(restartBtn, "Restart", buttonStyle) )
 			{
